@@ -34,7 +34,7 @@ public class Ai_Man : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(Time.deltaTime%100==1){		
+		if(Time.deltaTime>0){		
 			if(move){
 				Vector3 t = target-transform.position;
 				float tDistance = t.magnitude;

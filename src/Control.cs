@@ -176,7 +176,7 @@ public class Control : MonoBehaviour
         by_auto_btn.SetActive(true);
         
         // start is set true just above, so this block always runs once. It seats the player in the
-        // car and hides the on-foot player.
+        // car, hands on the car's tag and hides the on-foot player.
         if (start)
         {
             Debug.LogError("Нажали");
@@ -186,6 +186,7 @@ public class Control : MonoBehaviour
             move_btn.SetActive(false);
             player_detected.transform.parent = car_transform;
             car_transform.GetComponent<RCCCarControllerV2>().enabled = true;
+            name_car = car_transform.GetComponent<Cameras>().name_car;
             player_detected.transform.localPosition = new Vector3(0, player_detected.transform.localPosition.y, 0);
             player_detected.transform.localEulerAngles = Vector3.zero;
             Player.SetActive(false);           
@@ -591,6 +592,7 @@ public class Control : MonoBehaviour
         }
         else
         {
+            radio_source.clip = radio[i_radio];
             radio_source.Play();
         }
         i_radio++;
