@@ -564,7 +564,8 @@ public class Control : MonoBehaviour
        
 
     /// <summary>
-    /// Freezes the game and disables car control. button_play reverses this.
+    /// Freezes the game and disables car control. button_play reverses this, but leaves the car
+    /// off while the player is on foot (move_btn shown).
     /// </summary>
     public void button_pause()
     {
@@ -743,9 +744,9 @@ public class Control : MonoBehaviour
         UI.butt = 0;
         Pause = false;
         Time.timeScale = 1;
-        by_auto_btn.SetActive(true);
+        by_auto_btn.SetActive(!move_btn.activeSelf);
         pause_menu.SetActive(false);
         end_menu.SetActive(false);
-        car_transform.GetComponent<RCCCarControllerV2>().enabled = true;
+        car_transform.GetComponent<RCCCarControllerV2>().enabled = !move_btn.activeSelf;
     }
 }

@@ -203,6 +203,10 @@ public class LevelTests
         Assert.Equal(Vector3.zero, body.velocity);
         Assert.Equal(5000, body.mass);
         Assert.False(level.car.GetComponent<RCCCarControllerV2>().enabled || c.by_auto_btn.activeSelf);
+        // Pausing and resuming on foot keeps the player out of the car.
+        c.button_pause();
+        c.button_play();
+        Assert.False(level.car.GetComponent<RCCCarControllerV2>().enabled || c.by_auto_btn.activeSelf);
         c.player_detected.transform.position = level.car2.transform.position;
         Engine.Run(2);
         Assert.True(c.ugon.activeSelf);
