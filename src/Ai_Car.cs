@@ -55,7 +55,7 @@ public class Ai_Car : MonoBehaviour {
             // Int Random.Range excludes the upper bound, so sw runs from 0 to next.Length-1. An
             // empty next array leaves no valid index.
             int sw = Random.Range(0, pt.next.Length);
-            target = new Vector3(pt.next[sw].transform.position.x, pt.next[sw].transform.position.y, pt.next[sw].transform.position.z);
+            target = pt.next[sw].transform.position;
             // The waypoint's position is copied into target2 as well, and the agent is sent there.
             target2 = target;
             agent.SetDestination(target2);

@@ -85,7 +85,7 @@ public class Ai_Man : MonoBehaviour {
 				
 				// Only markers farther than targetDistance+1 (3 units) count. Int
 				// Random.Range(0,10) returns 5 about one time in ten.
-				if(tDistance>targetDistance+1&&(int)Random.Range(0,10)==5){
+				if(tDistance>targetDistance+1&&Random.Range(0,10)==5){
 					// Keeps its own height so LookAt stays level.
 					target = new Vector3(other.transform.position.x, transform.position.y, other.transform.position.z);
 					

@@ -321,20 +321,19 @@ public class Control : MonoBehaviour
 
         foreach (patient p in missions)
         {
-            p.gameObject.transform.gameObject.SetActive(false);
+            p.gameObject.SetActive(false);
         }
 
         foreach (hospital p in missionsOut)
         {
-            p.gameObject.transform.gameObject.SetActive(false);
+            p.gameObject.SetActive(false);
         }
         int loc = PlayerPrefs.GetInt("Location");
-        // The multiply happens before the integer divide. Level 2 gives (8+16)*1/2 = 12
-        // passengers.
-        lvlcountneed = (8 + 8 * PlayerPrefs.GetInt("LevelCurrent" + loc, 1)) * 1/2;
+        // Level 2 gives (8+16)/2 = 12 passengers.
+        lvlcountneed = (8 + 8 * PlayerPrefs.GetInt("LevelCurrent" + loc, 1)) / 2;
         // Needs at least one patient in the scene. With none, indexing the empty array fails.
         currmiss = missions[Random.Range(0, missions.Length)].gameObject;
-        currmiss.transform.gameObject.SetActive(true);
+        currmiss.SetActive(true);
         // Time allowance is half the distance to the first pickup. For example, 100 units adds 50
         // s.
         time += (Player.transform.position - currmiss.transform.position).magnitude / 2;
@@ -356,13 +355,13 @@ public class Control : MonoBehaviour
     public void newmiss()
     {
         currmiss = missions[Random.Range(0, missions.Length)].gameObject;
-        currmiss.transform.gameObject.SetActive(true);
+        currmiss.SetActive(true);
         time += (Player.transform.position - currmiss.transform.position).magnitude / lvlprogress;
     }
     public void newmissout()
     {
         currmiss = missionsOut[Random.Range(0, missionsOut.Length)].gameObject;
-        currmiss.transform.gameObject.SetActive(true);
+        currmiss.SetActive(true);
         time += (Player.transform.position - currmiss.transform.position).magnitude / lvlprogress;
     }
 
@@ -425,7 +424,7 @@ public class Control : MonoBehaviour
                 timeradd -= Time.deltaTime;
                 // Alpha equals the seconds left, so the label stays opaque until the last second,
                 // then fades out.
-                scoretext2.color = new Color(1, 1, 1, timeradd * 1);
+                scoretext2.color = new Color(1, 1, 1, timeradd);
             }
             else
             {
@@ -487,7 +486,6 @@ public class Control : MonoBehaviour
             {
                 t = ((int)time / 60).ToString() + ":" + ((int)time % 60).ToString();
             }
-            timer.text = "Time: " + t;
             timer.text = "Time: " + t;
             
             UpdateGUI();

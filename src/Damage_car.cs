@@ -39,7 +39,7 @@ public class Damage_car : MonoBehaviour {
             if (health < 0 && !control.Replay && !control.Quit && !control.end_menu.activeSelf)
             {
                 GameObject p = (GameObject)Instantiate(Resources.Load("Explosion", typeof(GameObject)));
-                p.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+                p.transform.position = transform.position;
 
                 control.Pause = true;
                 Time.timeScale = 0;
@@ -56,7 +56,7 @@ public class Damage_car : MonoBehaviour {
         {
             health = 0;
             GameObject p = (GameObject)Instantiate(Resources.Load("Explosion", typeof(GameObject)));
-            p.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            p.transform.position = transform.position;
 
             control.Pause = true;
             Time.timeScale = 0;
