@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class Car_detected : MonoBehaviour {
     public GameObject ugon;
-    int i;
+    int contacts;
     public Control control;
 	// Use this for initialization
 	void Start () {
-        i = 0;
+        contacts = 0;
 	}
 
     /// <summary>
-    /// i counts player-car contacts since the last physics step. If none came in, ugon is hidden,
-    /// then the count resets.
+    /// contacts counts player-car contacts since the last physics step. If none came in, ugon is
+    /// hidden, then the count resets.
     /// </summary>
     void FixedUpdate()
     {
-        if (i == 0)
+        if (contacts == 0)
         {
             ugon.SetActive(false);
         }
-        i = 0;
+        contacts = 0;
     }
 	void OnTriggerStay (Collider other) {
         // Only acts while driving, when by_auto_btn is shown.
@@ -45,9 +45,9 @@ public class Car_detected : MonoBehaviour {
                 control.car_body = c.car_body;
                 control.car_salon = c.car_salon;
          
-                i++;
+                contacts++;
             }
-            if (i == 0)
+            if (contacts == 0)
             {
                 control.name_car = "";
             }           

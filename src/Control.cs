@@ -269,12 +269,12 @@ public class Control : MonoBehaviour
         tutorOpened = false;
         if(i==1) 
         {
-            StartCoroutine(Mission(2));
+            StartCoroutine(OpenTutorLater(2));
         }
         // Only i == 2 passes this range test.
         if (i >= 2 && i < 3)
         {
-            StartCoroutine(Mission(i+1));
+            StartCoroutine(OpenTutorLater(i+1));
         }
         if (i == 5)
         {
@@ -368,7 +368,7 @@ public class Control : MonoBehaviour
     /// <summary>
     /// The 3 s wait uses scaled time, so it does not advance while timeScale is 0.
     /// </summary>
-    IEnumerator Mission(int i)
+    IEnumerator OpenTutorLater(int i)
     {
         yield return new WaitForSeconds(3);
         OpenTutor(i);

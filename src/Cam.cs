@@ -45,9 +45,9 @@ public class Cam : MonoBehaviour {
 		}
 
 	}
-	float AdjustLineOfSight(Vector3 target, Vector3 direction){ 
+	float AdjustLineOfSight(Vector3 origin, Vector3 direction){ 
 		RaycastHit hit;
-		if(Physics.Raycast(target, direction, out hit, distance, lineOfSightMask.value)){
+		if(Physics.Raycast(origin, direction, out hit, distance, lineOfSightMask.value)){
 			return hit.distance; 
 		} else { 
 			return distance; 
